@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class DesativadorShield : MonoBehaviour
+{
+    public static bool isShield;
+    public static float timer;
+    public static float timerOficial = 5f;
+
+    void Awake()
+    {
+        isShield = false;
+        timer = timerOficial;
+    }
+
+    void Update()
+    {
+        // The shield counts as up only from its first frame, so the first pickup, which turns the
+        // object on, does not add a second period.
+        isShield = true;
+        timer -= Time.deltaTime;
+        if (timer <= 0)
+        {
+            // Acabou o escudo, o proximo pickup ganha um periodo completo
+            isShield = false;
+            timer = timerOficial;
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MatadorInimigos : MonoBehaviour
+{
+    public void DestruirGameOver()
+    {
+        Destroy(gameObject);
+    }
+}

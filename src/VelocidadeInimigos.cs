@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VelocidadeInimigos : MonoBehaviour
+{
+    public static bool GameOver;
+}
