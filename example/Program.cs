@@ -1,12 +1,10 @@
-// The start: does the host's part. It builds the scene as the editor would, then reads commands
-// from standard input, one a line, and runs frames of 0.02 s.
+// The start does the host's part: it builds the scene as the editor would and runs its commands.
 using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 var cena = new Cena();
 string linha;
 while ((linha = Console.ReadLine()) != null)
@@ -15,27 +13,19 @@ while ((linha = Console.ReadLine()) != null)
 public class Cena
 {
     public PlayerControl player;
-    public Joystick joystick;
-    public Slider slEnergia;
-    public Text txtNumGranada;
-    public Image imgFade;
     public GameObject camera;
 
     public Cena()
     {
         Engine.Reset();
         var canvas = new GameObject("Canvas");
-        slEnergia = canvas.AddComponent<Slider>();
-        txtNumGranada = canvas.AddComponent<Text>();
-        joystick = canvas.AddComponent<Joystick>();
         new GameObject("SoundManager").AddComponent<AudioSource>().gameObject.AddComponent<SoundManager>();
         camera = new GameObject("Main Camera");
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<CameraShake>();
         var fade = new GameObject("Fade");
-        imgFade = fade.AddComponent<Image>();
-        imgFade.color = new Color(1, 1, 1, 0);
-        fade.AddComponent<FadeManager>().img = imgFade;
+        fade.AddComponent<FadeManager>().img = fade.AddComponent<Image>();
+        fade.GetComponent<Image>().color = new Color(1, 1, 1, 0);
 
         var ship = new GameObject("Player") { tag = "Player" };
         ship.AddComponent<Rigidbody2D>();
@@ -43,22 +33,22 @@ public class Cena
         player = ship.AddComponent<PlayerControl>();
         foreach (var som in typeof(PlayerControl).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
             som.SetValue(player, new AudioClip { name = som.Name });
-        player.slEnergia = slEnergia;
-        player.txtNumGranada = txtNumGranada;
-        player.bullets = new[] { Engine.Prefab(new GameObject("Bala0")), Engine.Prefab(new GameObject("Bala1")) };
-        player.Granada = Engine.Prefab(new GameObject("Granada"));
+        player.slEnergia = canvas.AddComponent<Slider>();
+        player.txtNumGranada = canvas.AddComponent<Text>();
+        player.bullets = new[] { Engine.Prefab("Bala0"), Engine.Prefab("Bala1") };
+        player.Granada = Engine.Prefab("Granada");
         player.Granada.AddComponent<Rigidbody2D>();
         player.MuzzleFlash = Objeto("MuzzleFlash", false);
         player.TelaGamePlay = Objeto("TelaGamePlay", true);
         player.TelaGameOver = Objeto("TelaGameOver", false);
-        player.ExplosaoGameOver = Engine.Prefab(new GameObject("ExplosaoGameOver"));
-        player.Fire = Engine.Prefab(new GameObject("Fire"));
+        player.ExplosaoGameOver = Engine.Prefab("ExplosaoGameOver");
+        player.Fire = Engine.Prefab("Fire");
         player.forceShield = Objeto("ForceShield", true);
         player.forceShield.AddComponent<DesativadorShield>();
         player.forceShield.SetActive(false);
         player.offSet = new Vector3(0, 0.5f, 0);
         player.fireRate = 0.1f;
-        player.joystick = joystick;
+        player.joystick = canvas.AddComponent<Joystick>();
     }
 
     static GameObject Objeto(string nome, bool ativo) => new GameObject(nome) { activeSelf = ativo };
@@ -86,8 +76,8 @@ public class Cena
                 PlayerPrefs.SetInt(p[1], int.Parse(p[2]));
                 return;
             case "stick":
-                joystick.Horizontal = Numero(p[1]);
-                joystick.Vertical = Numero(p[2]);
+                player.joystick.Horizontal = Numero(p[1]);
+                player.joystick.Vertical = Numero(p[2]);
                 return;
             case "key":
                 Engine.Press(Enum.Parse<KeyCode>(p[1]));
@@ -105,7 +95,7 @@ public class Cena
                 for (int i = (int)Math.Round(Numero(p[1]) / 0.02f); i > 0; i--)
                     Engine.Frame(0.02f);
                 Console.WriteLine(FormattableString.Invariant(
-                    $"pos={Pos(player.transform.position)} up={Pos(player.transform.up)} speed={player.veloMovimento:0.##} energy={slEnergia.value:0.###} grenades={txtNumGranada.text} firing={PlayerControl.atirando} muzzle={player.MuzzleFlash.activeSelf} shield={player.forceShield.activeSelf} gameplay={player.TelaGamePlay.activeSelf} gameover={player.TelaGameOver.activeSelf} sprite={player.GetComponent<SpriteRenderer>().color.a:0.##} camera={Pos(camera.transform.position)} fade={imgFade.color.a:0.##}"));
+                    $"pos={Pos(player.transform.position)} up={Pos(player.transform.up)} speed={player.veloMovimento:0.##} energy={player.slEnergia.value:0.###} grenades={player.txtNumGranada.text} firing={PlayerControl.atirando} muzzle={player.MuzzleFlash.activeSelf} shield={player.forceShield.activeSelf} gameplay={player.TelaGamePlay.activeSelf} gameover={player.TelaGameOver.activeSelf} sprite={player.GetComponent<SpriteRenderer>().color.a:0.##} camera={Pos(camera.transform.position)} fade={FadeManager.Instance.img.color.a:0.##}"));
                 return;
             case "list":
                 foreach (var g in Engine.objects)

@@ -12,10 +12,8 @@ public class CameraShake : MonoBehaviour
         posicaoInicial = transform.position;
     }
 
-    /// <summary>
-    /// Shakes the camera up to intensidade units about its rest position. The time left, duracao,
-    /// runs down reducao times faster than real time, so (0.2, 1.5, 0.6) lasts about 0.33 s.
-    /// </summary>
+    // Up to intensidade units about the rest position; duracao runs down reducao times faster than
+    // real time.
     public void Shake(float duracao, float intensidade, float reducao)
     {
         this.duracao = duracao;
@@ -31,9 +29,6 @@ public class CameraShake : MonoBehaviour
             duracao -= Time.deltaTime * reducao;
         }
         else
-        {
-            // Terminou o shake, a camera volta pra posição original
             transform.position = posicaoInicial;
-        }
     }
 }

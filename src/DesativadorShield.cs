@@ -20,7 +20,6 @@ public class DesativadorShield : MonoBehaviour
         timer -= Time.deltaTime;
         if (timer <= 0)
         {
-            // Acabou o escudo, o proximo pickup ganha um periodo completo
             isShield = false;
             timer = timerOficial;
             gameObject.SetActive(false);

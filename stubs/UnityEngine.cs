@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, which is the host and is not rebuilt here: only what src/ and the
-// start call, so that the scripts run as Unity runs them (messages, frames, coroutines, prefabs).
+// Stand-in for the Unity engine, the host, which is not rebuilt: only what src/ and the start call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,8 +28,9 @@ public struct Quaternion
     public static Quaternion identity => new Quaternion { w = 1 };
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
-        float s = (float)Math.Sin(angle * Math.PI / 360);
-        return new Quaternion { x = axis.x * s, y = axis.y * s, z = axis.z * s, w = (float)Math.Cos(angle * Math.PI / 360) };
+        double h = angle * Math.PI / 360;
+        float s = (float)Math.Sin(h);
+        return new Quaternion { x = axis.x * s, y = axis.y * s, z = axis.z * s, w = (float)Math.Cos(h) };
     }
     public static Vector3 operator *(Quaternion q, Vector3 v)
     {
@@ -78,7 +78,7 @@ public static class Input
 
 public static class PlayerPrefs
 {
-    internal static Dictionary<string, int> valores = new Dictionary<string, int>();
+    internal static Dictionary<string, int> valores = new();
     public static int GetInt(string key) => valores.GetValueOrDefault(key);
     public static void SetInt(string key, int value) => valores[key] = value;
 }
@@ -114,7 +114,7 @@ public class GameObject : Object
     public string tag = "Untagged";
     public bool activeSelf = true;
     public Transform transform;
-    internal List<Component> components = new List<Component>();
+    internal List<Component> components = new();
 
     public GameObject(string name)
     {
@@ -188,11 +188,11 @@ public static class Engine
 {
     internal class Routine { public MonoBehaviour owner; public IEnumerator it; public double at; }
 
-    public static readonly List<GameObject> objects = new List<GameObject>();
-    internal static readonly List<(GameObject obj, double at)> destroys = new List<(GameObject, double)>();
-    internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-    static readonly List<Routine> routines = new List<Routine>();
-    static readonly HashSet<Component> started = new HashSet<Component>();
+    public static readonly List<GameObject> objects = new();
+    internal static readonly List<(GameObject obj, double at)> destroys = new();
+    internal static readonly HashSet<KeyCode> keys = new();
+    static readonly List<Routine> routines = new();
+    static readonly HashSet<Component> started = new();
     internal static double time;
 
     public static void Reset()
@@ -202,8 +202,9 @@ public static class Engine
     }
 
     // A prefab is an asset: it is not in the scene and only its clones are.
-    public static GameObject Prefab(GameObject obj)
+    public static GameObject Prefab(string name)
     {
+        var obj = new GameObject(name);
         objects.Remove(obj);
         return obj;
     }
@@ -222,8 +223,6 @@ public static class Engine
         time += Time.deltaTime;
         foreach (var c in Live())
             Call(c, "FixedUpdate");
-        foreach (var b in Live().OfType<Rigidbody2D>())
-            b.transform.position += b.velocity * Time.deltaTime;
         foreach (var c in Live())
             Call(c, "Update");
         foreach (var r in routines.ToArray())

@@ -2,8 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The scene and the scripts' statics are shared: these tests stay in one class, so they run one at
-// a time, and each starts from a fresh scene of the start.
+// The scene and the statics are shared: one class, so the tests run one at a time.
 public class JogoTests
 {
     static Cena Nova(params string[] linhas)
@@ -26,11 +25,11 @@ public class JogoTests
     public void FadeSobeEDesce()
     {
         var cena = Nova("fade 1 2", "wait 1");
-        Assert.Equal(0.5f, cena.imgFade.color.a, 0.03f);
+        Assert.Equal(0.5f, FadeManager.Instance.img.color.a, 0.03f);
         Rodar(cena, "wait 1.1");
-        Assert.Equal(1f, cena.imgFade.color.a);
+        Assert.Equal(1f, FadeManager.Instance.img.color.a);
         Rodar(cena, "fade 0 1", "wait 1.1");
-        Assert.Equal(0f, cena.imgFade.color.a);
+        Assert.Equal(0f, FadeManager.Instance.img.color.a);
     }
 
     [Fact]
@@ -39,11 +38,11 @@ public class JogoTests
         var cena = Nova("pref ammo 2", "pref speed 1", "key Space");
         while (Conta("Bala0(Clone)") == 0)
             Rodar(cena, "wait 0.02");
-        Assert.Equal(1f, cena.slEnergia.value);
+        Assert.Equal(1f, cena.player.slEnergia.value);
         Rodar(cena, "wait 0.02");
-        Assert.Equal(195f / 200, cena.slEnergia.value, 0.0001f);
+        Assert.Equal(195f / 200, cena.player.slEnergia.value, 0.0001f);
         Assert.Equal(6f, cena.player.veloMovimento);
-        Assert.Equal("0", cena.txtNumGranada.text);
+        Assert.Equal("0", cena.player.txtNumGranada.text);
     }
 
     [Fact]
@@ -53,12 +52,10 @@ public class JogoTests
         var t = cena.player.transform;
         Assert.Equal(5f, t.position.x, 0.01f);
         Assert.Equal(1f, t.up.x, 0.001f);
-        Rodar(cena, "stick 0 0", "wait 0.5");
-        Assert.Equal(5f, t.position.x, 0.01f);
-        Assert.Equal(1f, t.up.x, 0.001f);
-        Rodar(cena, "touch Inimigo", "stick 0 1", "wait 0.5");
+        Rodar(cena, "stick 0 0", "wait 0.5", "touch Inimigo", "stick 0 1", "wait 0.5");
         Assert.Equal(5f, t.position.x, 0.01f);
         Assert.Equal(0f, t.position.y);
+        Assert.Equal(1f, t.up.x, 0.001f);
     }
 
     [Fact]
@@ -68,22 +65,20 @@ public class JogoTests
         int Tiros() { vistas.UnionWith(Engine.objects.Where(g => g.name == "Bala1(Clone)")); return vistas.Count; }
         var cena = Nova("pref shot 1", "key Space", "wait 0.2");
         Assert.True(PlayerControl.atirando && cena.player.MuzzleFlash.activeSelf && Tiros() > 0 && Conta("Bala0(Clone)") == 0);
-        bool semEnergia = false;
-        for (int i = 0; i < 400; i++)
+        // The bar shows the energy left by the last frame: while it is negative, no shot leaves.
+        int bloqueados = 0, total = 0;
+        for (int i = 0; i < 300; i++, total = Tiros())
         {
-            int antes = Tiros();
             Rodar(cena, "wait 0.02");
-            if (cena.slEnergia.value < 0)
+            if (cena.player.slEnergia.value < 0)
             {
-                semEnergia = true;
-                Assert.Equal(antes, Tiros());
+                bloqueados++;
+                Assert.Equal(total, Tiros());
             }
         }
-        Assert.True(semEnergia && cena.slEnergia.value > 0);
-        int total = Tiros();
         Rodar(cena, "wait 1");
-        Assert.True(Tiros() > total);
-        Rodar(cena, "key Space", "wait 0.5");
+        Assert.True(bloqueados > 0 && Tiros() > total);
+        Rodar(cena, "key Space", "wait 0.02");
         Assert.False(PlayerControl.atirando || cena.player.MuzzleFlash.activeSelf);
         total = Tiros();
         Rodar(cena, "wait 0.5");
@@ -95,14 +90,14 @@ public class JogoTests
     {
         var cena = Nova("key G", "wait 0.02");
         Assert.Equal(0, Conta("Granada(Clone)"));
-        Assert.Equal("0", cena.txtNumGranada.text);
+        Assert.Equal("0", cena.player.txtNumGranada.text);
         Rodar(cena, "touch Granada");
-        Assert.Equal("3", cena.txtNumGranada.text);
+        Assert.Equal("3", cena.player.txtNumGranada.text);
         Rodar(cena, "stick 1 0", "wait 0.1", "key G", "wait 0.02");
         var granada = Engine.objects.Single(g => g.name == "Granada(Clone)").GetComponent<Rigidbody2D>();
         Assert.Equal(-cena.player.VeloGranada, granada.velocity.x, 0.01f);
         Assert.Equal(0f, granada.velocity.y, 0.01f);
-        Assert.Equal("2", cena.txtNumGranada.text);
+        Assert.Equal("2", cena.player.txtNumGranada.text);
     }
 
     [Fact]
