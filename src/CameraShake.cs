@@ -3,9 +3,7 @@ using UnityEngine;
 public class CameraShake : MonoBehaviour
 {
     private Vector3 posicaoInicial;
-    private float duracao;
-    private float intensidade;
-    private float reducao;
+    private float duracao, intensidade, reducao;
 
     void Start()
     {

@@ -78,6 +78,8 @@ public class JogoTests
         }
         Rodar(cena, "wait 1");
         Assert.True(bloqueados > 0 && Tiros() > total);
+        while (!cena.player.MuzzleFlash.activeSelf)
+            Rodar(cena, "wait 0.02");
         Rodar(cena, "key Space", "wait 0.02");
         Assert.False(PlayerControl.atirando || cena.player.MuzzleFlash.activeSelf);
         total = Tiros();
@@ -95,8 +97,7 @@ public class JogoTests
         Assert.Equal("3", cena.player.txtNumGranada.text);
         Rodar(cena, "stick 1 0", "wait 0.1", "key G", "wait 0.02");
         var granada = Engine.objects.Single(g => g.name == "Granada(Clone)").GetComponent<Rigidbody2D>();
-        Assert.Equal(-cena.player.VeloGranada, granada.velocity.x, 0.01f);
-        Assert.Equal(0f, granada.velocity.y, 0.01f);
+        Assert.True(granada.velocity == -cena.player.transform.up * cena.player.VeloGranada);
         Assert.Equal("2", cena.player.txtNumGranada.text);
     }
 
