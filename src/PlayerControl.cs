@@ -278,6 +278,16 @@ public class PlayerControl : MonoBehaviour
 
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.G))
+        {
+            LancarGranada();
+        }
+
+        if (Input.GetKeyDown(KeyCode.Space))
+        {
+            ApertouAtirar();
+        }
+
         // Caso acontecesse algun problema de colicao, esse codigo garantiria que o player nao tivesse a velocidade diferente de 0
         rb.velocity = Vector3.zero;
         // The bar is drawn before this frame's recharge. Energy is not clamped, so it can pass the
@@ -300,16 +310,5 @@ public class PlayerControl : MonoBehaviour
     void FixedUpdate()
     {
         ControladorMovimento();
-
-        if (Input.GetKeyDown(KeyCode.G))
-        {
-            LancarGranada();
-        }
-
-        if (Input.GetKeyDown(KeyCode.Space))
-        {
-            ApertouAtirar();
-        }
-
     }
 }

@@ -193,12 +193,12 @@ public static class Engine
     internal static readonly HashSet<KeyCode> keys = new();
     static readonly List<Routine> routines = new();
     static readonly HashSet<Component> started = new();
-    internal static double time;
+    internal static double time, fixedTime;
 
     public static void Reset()
     {
         objects.Clear(); destroys.Clear(); keys.Clear(); routines.Clear(); started.Clear(); PlayerPrefs.valores.Clear();
-        time = 0;
+        time = fixedTime = 0;
     }
 
     // A prefab is an asset: it is not in the scene and only its clones are.
@@ -221,8 +221,9 @@ public static class Engine
     {
         Time.deltaTime = deltaTime * Time.timeScale;
         time += Time.deltaTime;
-        foreach (var c in Live())
-            Call(c, "FixedUpdate");
+        for (; fixedTime < time - 0.01; fixedTime += 0.02f)
+            foreach (var c in Live())
+                Call(c, "FixedUpdate");
         foreach (var c in Live())
             Call(c, "Update");
         foreach (var r in routines.ToArray())

@@ -95,7 +95,8 @@ public class JogoTests
         Assert.Equal("0", cena.player.txtNumGranada.text);
         Rodar(cena, "touch Granada");
         Assert.Equal("3", cena.player.txtNumGranada.text);
-        Rodar(cena, "stick 1 0", "wait 0.1", "key G", "wait 0.02");
+        Rodar(cena, "stick 1 0", "wait 0.1", "key G");
+        Engine.Frame(0.04f);
         var granada = Engine.objects.Single(g => g.name == "Granada(Clone)").GetComponent<Rigidbody2D>();
         Assert.True(granada.velocity == -cena.player.transform.up * cena.player.VeloGranada);
         Assert.Equal("2", cena.player.txtNumGranada.text);
