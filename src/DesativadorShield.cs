@@ -14,8 +14,7 @@ public class DesativadorShield : MonoBehaviour
 
     void Update()
     {
-        // The shield counts as up only from its first frame, so the first pickup, which turns the
-        // object on, does not add a second period.
+        // Up only from its first frame, so the first pickup, which turns it on, adds no second period.
         isShield = true;
         timer -= Time.deltaTime;
         if (timer <= 0)
