@@ -207,7 +207,7 @@ public class PlayerControl : MonoBehaviour
         if (movimento != Vector3.zero)
         {
             // drecao pra onde o cara ta andando
-            float ang = Mathf.Atan2(-movimento.x, movimento.y) * 57.29578f;
+            float ang = Mathf.Atan2(-movimento.x, movimento.y) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.AngleAxis(ang, Vector3.forward);
         }
 

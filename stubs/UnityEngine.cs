@@ -53,6 +53,7 @@ public struct Color
 
 public static class Mathf
 {
+    public const float Rad2Deg = 57.29578f;
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 }
 
